@@ -178,9 +178,9 @@ public class Hero : Character, IGroundable {
   /// Gets the scared.
   /// </summary>
   public void GetScared(){
-    // Only the Normal status can switch to the scared look, so a helmet is not cancelled by
+    // Only the None status can switch to the scared look, so a helmet is not cancelled by
     // fright.
-    if(heroStatus.status == HeroStatus.StatusEffect.Normal){
+    if(heroStatus.status == HeroStatus.StatusEffect.None){
       heroAction.GetScared();
       ResetDefaultSkin(1f);
     }

@@ -23,8 +23,9 @@ public class Mincer : MonoBehaviour {
 			Hero.instance.GetScared();
 			PoolBoss.Despawn(victim);
 			if(victim.CompareTag("victima")){
-				// Only normal pigs count, and only while logged in. The counter stops at 50.
-				if (PlayerPrefs.GetInt ("TooSlowForMe") < 50 && FacebookWrapper.instance.isLoggedIn && victim.GetComponent<Pig>().pigType == Pig.pigTypes.normalPig) {
+				// Pink pigs count under TooSlowForMe and yellow (jumping) pigs under KangarooPig,
+				// only while logged in. Each counter stops at 50.
+				if (PlayerPrefs.GetInt ("TooSlowForMe") < 50 && FacebookWrapper.instance.isLoggedIn && victim.GetComponent<Pig>().pigType == PigSkin.pigsTypes.pink) {
 					int temp = PlayerPrefs.GetInt ("TooSlowForMe")+1;
 					if(temp>=50){
 						FacebookWrapper.instance.GiveAchievement(FacebookWrapper.achievementName.TooSlowForMe);
@@ -32,12 +33,12 @@ public class Mincer : MonoBehaviour {
 					PlayerPrefs.SetInt ("TooSlowForMe",temp);
 					PlayerPrefs.Save();
 				}
-				else if (PlayerPrefs.GetInt ("KangarooPig") < 50 && FacebookWrapper.instance.isLoggedIn && victim.GetComponent<Pig>().pigType == Pig.pigTypes.normalPig) {
-					int temp = PlayerPrefs.GetInt ("TooSlowForMe")+1;
+				else if (PlayerPrefs.GetInt ("KangarooPig") < 50 && FacebookWrapper.instance.isLoggedIn && victim.GetComponent<Pig>().pigType == PigSkin.pigsTypes.yellow) {
+					int temp = PlayerPrefs.GetInt ("KangarooPig")+1;
 					if(temp>=50){
-						FacebookWrapper.instance.GiveAchievement(FacebookWrapper.achievementName.TooSlowForMe);
+						FacebookWrapper.instance.GiveAchievement(FacebookWrapper.achievementName.KangarooPig);
 					}
-					PlayerPrefs.SetInt ("TooSlowForMe",temp);
+					PlayerPrefs.SetInt ("KangarooPig",temp);
 					PlayerPrefs.Save();
 				}
 			}

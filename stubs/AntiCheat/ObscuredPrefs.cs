@@ -1,0 +1,16 @@
+// Stand-in for the Anti-Cheat Toolkit's ObscuredPrefs: the same calls over PlayerPrefs, values
+// kept as they are (no cipher).
+using UnityEngine;
+
+namespace CodeStage.AntiCheat.ObscuredTypes
+{
+	public static class ObscuredPrefs
+	{
+		public static int GetInt(string key, int defaultValue = 0) { return PlayerPrefs.GetInt(key, defaultValue); }
+		public static void SetInt(string key, int value) { PlayerPrefs.SetInt(key, value); }
+		public static string GetString(string key, string defaultValue = "") { return PlayerPrefs.GetString(key, defaultValue); }
+		public static void SetString(string key, string value) { PlayerPrefs.SetString(key, value); }
+		public static bool HasKey(string key) { return PlayerPrefs.HasKey(key); }
+		public static void Save() { PlayerPrefs.Save(); }
+	}
+}

@@ -1,0 +1,39 @@
+// Stand-in for the Google Mobile Ads plugin (an ad service: plain). A BannerView keeps whether it
+// was loaded, shown, hidden or destroyed and prints each.
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace GoogleMobileAds.Api
+{
+	public enum AdPosition { Top, Bottom }
+
+	public class AdSize
+	{
+		public static readonly AdSize Banner = new AdSize();
+	}
+
+	public class AdRequest
+	{
+		public const string TestDeviceSimulator = "SIMULATOR";
+
+		public class Builder
+		{
+			readonly List<string> devices = new List<string>();
+			public Builder AddTestDevice(string deviceId) { devices.Add(deviceId); return this; }
+			public AdRequest Build() { return new AdRequest(); }
+		}
+	}
+
+	public class BannerView
+	{
+		/// <summary>The banner made last.</summary>
+		public static BannerView current;
+		public bool loaded, shown, destroyed;
+
+		public BannerView(string adUnitId, AdSize adSize, AdPosition position) { current = this; }
+		public void LoadAd(AdRequest request) { loaded = true; Debug.Log("Banner loaded"); }
+		public void Show() { shown = true; Debug.Log("Banner shown"); }
+		public void Hide() { shown = false; Debug.Log("Banner hidden"); }
+		public void Destroy() { destroyed = true; shown = false; Debug.Log("Banner destroyed"); }
+	}
+}
