@@ -71,8 +71,8 @@ namespace UnityEngine
 
 		public static void LoadScene(string name)
 		{
-			foreach (GameObject go in SceneObjects())
-				if (!go.transform.root.gameObject.keep && go.transform.parent == null) DestroyObject(go);
+			foreach (GameObject go in objects.ToArray())
+				if (!go.keep && go.transform.parent == null) DestroyObject(go);
 			loadedScene = name;
 			sceneLoaded?.Invoke(name);
 			building = true;

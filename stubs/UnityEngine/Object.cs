@@ -13,7 +13,8 @@ namespace UnityEngine
 		static int nextId;
 		internal readonly int id = ++nextId;
 		internal bool destroyed;
-		public string name;
+		string _name;
+		public virtual string name { get { return _name; } set { _name = value; } }
 
 		static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
 		public static bool operator ==(Object a, Object b)
@@ -138,6 +139,7 @@ namespace UnityEngine
 	{
 		internal bool awoken, started, enabledSent;
 		public GameObject gameObject { get; internal set; }
+		public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
 		public Transform transform { get { return gameObject.transform; } }
 		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 		public bool CompareTag(string t) { return gameObject.CompareTag(t); }
