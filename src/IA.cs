@@ -947,6 +947,7 @@ public class IA : MonoBehaviour
     public RenderTexture screenshotTexture;
 
     public void TakeScreenshot (float per) {
+        StartCoroutine (TakeScreenshotNow (per));
     }
 
     public IEnumerator TakeScreenshotNow (float per) {
@@ -987,7 +988,7 @@ public class IA : MonoBehaviour
 
             byte[] bytes = screenShot2D.EncodeToPNG();
 
-            System.IO.File.WriteAllBytes (Application.dataPath + "/bondiolaScreenshot.png", bytes);
+            System.IO.File.WriteAllBytes (Application.persistentDataPath + "/bondiolaScreenshot.png", bytes);
         }
     }
 

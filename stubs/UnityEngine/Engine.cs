@@ -69,7 +69,6 @@ namespace UnityEngine
 				return path;
 			}
 		}
-		public static string dataPath { get { return AppContext.BaseDirectory.TrimEnd('/'); } }
 
 		public static SystemLanguage systemLanguage
 		{
