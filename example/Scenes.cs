@@ -317,9 +317,9 @@ public static class Scenes
 		hero.fireWall.Add<ChiliWall>();
 		hero.psBurpLauncher = Particles(Make("psBurpLauncher", mouth), 2);
 		hero.psFireLauncher = Particles(Make("psFireLauncher", mouth), 2);
-		ShadowBehaviour shadow = Make("shadow", heroObject, 0, -2.1f).Add<ShadowBehaviour>();
+		ShadowBehaviour shadow = Make("shadow", heroObject).Add<ShadowBehaviour>();
 		shadow.gameObject.Add<SpriteRenderer>();
-		(shadow.parentObject, shadow.groundPosition) = (heroObject.transform, -4.9f);
+		(shadow.parentObject, shadow.groundPosition) = (heroObject.transform, -2.8f);
 
 		// The saw hangs from its chain in front of the hero; without the chain the blade is gone.
 		GameObject saw = Prefab("Saw");

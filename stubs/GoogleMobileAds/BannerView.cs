@@ -28,6 +28,7 @@ namespace GoogleMobileAds.Api
 	{
 		/// <summary>The banner made last.</summary>
 		public static BannerView current;
+		static BannerView() { Host.resets += () => current = null; }
 		public bool loaded, shown, destroyed;
 
 		public BannerView(string adUnitId, AdSize adSize, AdPosition position) { current = this; }

@@ -37,7 +37,11 @@ namespace UnityEngine
 		/// <summary>A fresh engine: no objects, no scenes loaded, clocks at zero, prefs read anew.</summary>
 		public static void Reset()
 		{
-			foreach (GameObject go in objects.ToArray()) go.destroyed = true;
+			foreach (GameObject go in objects.ToArray())
+			{
+				go.destroyed = true;
+				foreach (Component c in go.components) c.destroyed = true;
+			}
 			objects.Clear(); invokes.Clear(); routines.Clear(); scenes.Clear(); exceptions.Clear();
 			pendingScene = null; pendingAsync = null; loadedScene = null; quit = false; building = false;
 			fixedClock = 0;

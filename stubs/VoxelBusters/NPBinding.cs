@@ -12,6 +12,8 @@ public static class NPBinding
 	public static readonly UI UI = new UI();
 	public static readonly Sharing Sharing = new Sharing();
 	public static readonly NotificationService NotificationService = new NotificationService();
+
+	static NPBinding() { Host.resets += () => { Sharing.shared.Clear(); NotificationService.scheduled.Clear(); }; }
 }
 
 namespace VoxelBusters.Utility
