@@ -146,7 +146,7 @@ namespace UnityEngine
 
 		static void Enter(Collider2D self, Collider2D other, bool trigger)
 		{
-			if (!self.enabled || !other.enabled || !self.gameObject.activeInHierarchy || !other.gameObject.activeInHierarchy) return;
+			if (!self.enabled || !other.enabled || !self.gameObject.activeInHierarchy || !other.gameObject.activeInHierarchy || !self.Touches(other, 0.02f)) return;
 			if (trigger) self.gameObject.SendMessage("OnTriggerEnter2D", other);
 			else self.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D(other));
 		}

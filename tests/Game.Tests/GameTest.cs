@@ -98,12 +98,15 @@ public abstract class GameTest : IDisposable
 		return t;
 	}
 
-	protected static void Jump(int percent = 10)
+	protected static void Jump()
 	{
 		Do("press");
-		Do("charge " + percent);
+		Do("charge 10");
 		Do("release");
 	}
+
+	/// <summary>Signs in as the menu's connect button does, loading the score and the achievements.</summary>
+	protected static void SignIn() { FacebookWrapper.instance.SimpleLogin(); }
 
 	protected static int Live(string pool) { return PoolBoss.PoolItemInfoByName(pool)._spawnedClones.Count; }
 
