@@ -251,14 +251,14 @@ public static class Scenes
 		ia.goBubbleCoin = Make("BubbleCoin", x: 11, y: -0.5f, active: false);
 		ia.goBubbleCoin.Add<Renderer>();
 		CircleCollider2D bubble = ia.goBubbleCoin.Add<CircleCollider2D>();
-		(bubble.isTrigger, bubble.radius) = (true, 0.8f);
+		(bubble.isTrigger, bubble.radius) = (true, 1.5f);
 		ia.goBubbleCoin.Add<BubbleCoin>().tPsCoins = ParticlePrefab("coinsParticles");
 
 		GameObject win = Make("WinAchievement");
 		win.Add<UIWidget>().alpha = 0;
 		TweenAlpha fadeIn = win.Add<TweenAlpha>();
 		(fadeIn.from, fadeIn.to) = (0, 1);
-		win.Add<TweenAlpha>();
+		win.Add<UITweener>();
 		Make("Title", Make("Sprite", win)).Add<UILabel>();
 
 		InGame();

@@ -77,7 +77,7 @@ namespace UnityEngine
 		{
 			foreach (GameObject go in objects.ToArray())
 				if (!go.keep && go.transform.parent == null) DestroyObject(go);
-			loadedScene = name;
+			loadedScene = scenes.Keys.First(k => string.Equals(k, name, StringComparison.OrdinalIgnoreCase));
 			sceneLoaded?.Invoke(name);
 			building = true;
 			try { scenes[name](); }
