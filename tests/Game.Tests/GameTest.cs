@@ -23,7 +23,7 @@ public abstract class GameTest : IDisposable
 
 	public void Dispose()
 	{
-		Directory.Delete(prefsDir, true);
+		if (Directory.Exists(prefsDir)) Directory.Delete(prefsDir, true);
 		Assert.Empty(Host.exceptions);
 	}
 
