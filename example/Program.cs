@@ -15,7 +15,11 @@ public static class Program
 		Host.LoadScene("splash");
 		string line;
 		while (!Host.quit && (line = Console.ReadLine()) != null)
-			if (line.Trim().Length > 0) Run(line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries));
+			if (line.Trim().Length > 0)
+			{
+				try { Run(line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries)); }
+				catch (Exception ex) when (ex is IndexOutOfRangeException || ex is FormatException) { Console.WriteLine("Incomplete command " + line); }
+			}
 	}
 
 	/// <summary>The scene object of that name, the active one first.</summary>

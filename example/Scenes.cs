@@ -339,7 +339,9 @@ public static class Scenes
 	{
 		ia.goButcherBoss = Make("Butcher", x: 7.71f, y: 7, active: false, tag: "butcher");
 		ia.goButcherBoss.Add<Rigidbody2D>().isKinematic = true;
-		ia.goButcherBoss.Add<BoxCollider2D>().size = new Vector2(3.4f, 3);
+		// Standing back, the butcher is above the pigs' heads; slid forward, it reaches the hero's.
+		BoxCollider2D body = ia.goButcherBoss.Add<BoxCollider2D>();
+		(body.offset, body.size) = (new Vector2(0, 0.9f), new Vector2(3.4f, 3));
 		ia.goButcherBoss.Add<Renderer>();
 		SkeletonAnimation skeleton = ia.goButcherBoss.Add<SkeletonAnimation>();
 		skeleton.SetAnimationData("Throw", 1, ("TirarCuchillo", 0.5f));

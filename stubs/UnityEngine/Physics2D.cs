@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's 2D physics, small: bodies move by their velocity with gravity,
 // colliders are tested as boxes, dynamic bodies are pushed out of solid colliders (those with no
-// body at all: the ground, the mincer), and contacts
+// dynamic body: the ground, the mincer), and contacts
 // send OnCollisionEnter2D or OnTriggerEnter2D once when they begin.
 using System;
 using System.Collections.Generic;
@@ -115,7 +115,7 @@ namespace UnityEngine
 				b.transform.position = b.transform.position + (Vector3)(b.velocity * dt);
 			}
 			Collider2D[] all = Colliders();
-			Collider2D[] solid = all.Where(c => !c.isTrigger && c.body == null).ToArray();
+			Collider2D[] solid = all.Where(c => !c.isTrigger && (c.body == null || c.body.isKinematic)).ToArray();
 			foreach (Collider2D c in all)
 			{
 				Rigidbody2D b = c.body;
