@@ -13,13 +13,12 @@ public delegate void InitDelegate();
 public delegate void HideUnityDelegate(bool isGameShown);
 public delegate void FacebookDelegate(FBResult result);
 
-public enum HttpMethod { GET, POST, DELETE }
+public enum HttpMethod { GET, POST }
 
 public class FBResult
 {
-	public FBResult(string text, string error = null) { Text = text; Error = error; }
+	public FBResult(string text) { Text = text; }
 	public string Text { get; private set; }
-	public string Error { get; private set; }
 }
 
 public static class FB
@@ -78,7 +77,7 @@ public static class FB
 	{
 		queries.Add(method + " " + query);
 		string text = JsonSerializer.Serialize(Answer(query.Split('?')[0], method, formData ?? new Dictionary<string, string>()));
-		callback?.Invoke(new FBResult(text, text.StartsWith("{\"error\"") ? text : null));
+		callback?.Invoke(new FBResult(text));
 	}
 
 	static object Entry(Person p) { return new { user = new { p.id, p.name }, score = p.score }; }

@@ -117,7 +117,7 @@ namespace UnityEngine
 		public static void Save() { File.WriteAllText(Path.Combine(Application.persistentDataPath, "prefs"), JsonSerializer.Serialize(Values)); }
 	}
 
-	public enum KeyCode { None, Escape, Space, Return, Backspace, Menu, Home }
+	public enum KeyCode { None, Escape }
 
 	public static class Input
 	{
@@ -240,8 +240,6 @@ namespace UnityEngine
 	{
 		public int depth;
 		public static RenderTexture active;
-		public RenderTexture() { }
-		public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; this.depth = depth; }
 	}
 
 	public class AudioClip : Object { }
@@ -326,8 +324,7 @@ namespace UnityEngine
 	/// <summary>Done at once; its texture is a blank Texture2D.</summary>
 	public class WWW : IDisposable
 	{
-		public WWW(string url) { this.url = url; }
-		public string url { get; private set; }
+		public WWW(string url) { }
 		public bool isDone { get { return true; } }
 		public Texture2D texture { get { return new Texture2D(1, 1); } }
 		public void Dispose() { }

@@ -29,11 +29,6 @@ namespace UnityEngine
 		public override string ToString() { return name; }
 
 		public static Object Instantiate(Object original) { return Host.Clone(original, null, null); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			return Host.Clone(original, position, rotation);
-		}
-		public static T Instantiate<T>(T original) where T : Object { return (T)Host.Clone(original, null, null); }
 
 		public static void Destroy(Object obj)
 		{

@@ -56,7 +56,7 @@ namespace UnityEngine
 		internal override Vector2 half { get { return new Vector2(radius, radius); } }
 	}
 
-	public class SurfaceEffector2D : Behaviour { public float speed; }
+	public class SurfaceEffector2D : Behaviour { }
 
 	public class Collision2D
 	{
