@@ -9,6 +9,8 @@ public static class Program
 {
 	public static void Main()
 	{
+		// The engine's runtime formats dates and numbers invariantly; the language comes from LANG.
+		System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
 		Host.Reset();
 		Scenes.Register();
 		Host.sceneLoaded = name => Console.WriteLine("Scene " + name);

@@ -1,5 +1,5 @@
 // Stand-in for the Facebook SDK and its Graph server (a sign-in service: plain, with a small
-// store). Init and Login answer at once; FB.API answers the Graph paths the game asks from an
+// store). Init answers at the next frame, as the SDK's own initialisation does, and Login at once; FB.API answers the Graph paths the game asks from an
 // in-memory store seeded from graph.json: the app, its one user, two friends with scores and the
 // app's achievements.
 using System;
@@ -51,7 +51,7 @@ public static class FB
 
 	public static void Init(InitDelegate onInitComplete, HideUnityDelegate onHideUnity = null, string authResponse = null)
 	{
-		onInitComplete?.Invoke();
+		if (onInitComplete != null) Host.later.Add(() => onInitComplete());
 	}
 
 	public static void ActivateApp() { }

@@ -74,7 +74,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				switch (CultureInfo.CurrentCulture.TwoLetterISOLanguageName)
+				switch (CultureInfo.CurrentUICulture.TwoLetterISOLanguageName)
 				{
 					case "es": return SystemLanguage.Spanish;
 					case "pt": return SystemLanguage.Portuguese;

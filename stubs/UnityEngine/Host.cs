@@ -18,6 +18,8 @@ namespace UnityEngine
 		internal static List<Invocation> invokes = new List<Invocation>();
 		internal static List<Routine> routines = new List<Routine>();
 		internal static bool building;
+		/// <summary>Calls that a service answers at the start of the next frame.</summary>
+		internal static List<Action> later = new List<Action>();
 		static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>(StringComparer.OrdinalIgnoreCase);
 		static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
 		static string pendingScene;
@@ -42,7 +44,7 @@ namespace UnityEngine
 				go.destroyed = true;
 				foreach (Component c in go.components) c.destroyed = true;
 			}
-			objects.Clear(); invokes.Clear(); routines.Clear(); scenes.Clear(); exceptions.Clear();
+			objects.Clear(); invokes.Clear(); routines.Clear(); scenes.Clear(); exceptions.Clear(); later.Clear();
 			pendingScene = null; pendingAsync = null; loadedScene = null; quit = false; building = false;
 			fixedClock = 0;
 			Time.Reset();
@@ -101,6 +103,12 @@ namespace UnityEngine
 			Input.keysUp.Clear();
 			Input.keysUp.AddRange(Input.pending);
 			Input.pending.Clear();
+			foreach (Action call in later.ToArray())
+			{
+				later.Remove(call);
+				try { call(); }
+				catch (Exception ex) { Log(ex); }
+			}
 			RunStarts();
 			fixedClock += Time.deltaTime;
 			float frameDelta = Time.deltaTime;

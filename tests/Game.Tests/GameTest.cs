@@ -15,7 +15,7 @@ public abstract class GameTest : IDisposable
 
 	protected GameTest()
 	{
-		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+		CultureInfo.CurrentCulture = CultureInfo.CurrentUICulture = CultureInfo.InvariantCulture;
 		Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", prefsDir);
 		Host.Reset();
 		Scenes.Register();

@@ -154,6 +154,21 @@ public class Rules : GameTest
 		Assert.Equal("ChanchoNormal", Skin(hero));
 	}
 
+	[Theory]
+	[InlineData("es-ES", "Spanish", "es_ES", "Cargando 30%")]
+	[InlineData("pt-BR", "Portuguese", "pt_BR", "Carregando 30%")]
+	[InlineData("fr-FR", "English", "en_US", "Loading 30%")]
+	public void Language_FollowsTheDeviceAndItsLocaleGoesWithTheQueries(string culture, string language, string locale, string loading)
+	{
+		System.Globalization.CultureInfo.CurrentUICulture = new System.Globalization.CultureInfo(culture);
+		Menu(() => PlayerPrefs.SetInt("FacebookLogin", 1));
+		Assert.Equal((language, locale), (Localization.language, LanguageManager.locale));
+		Assert.Contains("GET /me/achievements?fields=data&locale=" + locale, FB.queries);
+		Click("MenuGUI", "ButtonPlayClick");
+		Wait(0.05f);
+		Assert.Equal(loading, Text("lblProgress"));
+	}
+
 	[Fact]
 	public void PublishScore_PostsOnlyWhenSignedInAndBeatingTheBest()
 	{
