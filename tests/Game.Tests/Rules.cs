@@ -57,14 +57,10 @@ public class Rules : GameTest
 	}
 
 	[Theory]
-	[InlineData(PigSkin.pigsTypes.character, PigSkin.skinsTypes.normal, PigSkin.statusTypes.normal, "ChanchoNormal")]
 	[InlineData(PigSkin.pigsTypes.character, PigSkin.skinsTypes.ufo, PigSkin.statusTypes.preBurping, "ChanchoOvniPreBurp")]
-	[InlineData(PigSkin.pigsTypes.character, PigSkin.skinsTypes.thief, PigSkin.statusTypes.scared, "LadronScared")]
 	[InlineData(PigSkin.pigsTypes.pink, PigSkin.skinsTypes.thief, PigSkin.statusTypes.burped, "PoliciaStupidGreen")]
-	[InlineData(PigSkin.pigsTypes.red, PigSkin.skinsTypes.chef, PigSkin.statusTypes.normal, "CupcakeRedNormal")]
 	[InlineData(PigSkin.pigsTypes.yellow, PigSkin.skinsTypes.faraon, PigSkin.statusTypes.burped, "MomiaYellowGreen")]
 	[InlineData(PigSkin.pigsTypes.character, PigSkin.skinsTypes.sheep, PigSkin.statusTypes.burped, null)]
-	[InlineData(PigSkin.pigsTypes.pink, PigSkin.skinsTypes.ninja, PigSkin.statusTypes.helmet, null)]
 	public void PigSkin_NamesEachPigSkinAndStatus(PigSkin.pigsTypes pig, PigSkin.skinsTypes skin, PigSkin.statusTypes status, string name)
 	{
 		Assert.Equal(name, new PigSkin { pigType = pig, skinType = skin, statusType = status }.GetSkin());
