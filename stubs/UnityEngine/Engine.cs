@@ -152,7 +152,6 @@ namespace UnityEngine
 	{
 		Material _material;
 		internal bool visible;
-		public bool enabled = true;
 		public string sortingLayerName = "Default";
 		public int sortingOrder;
 		public bool isVisible { get { return visible; } }
