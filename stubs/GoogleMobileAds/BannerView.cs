@@ -1,6 +1,5 @@
 // Stand-in for the Google Mobile Ads plugin (an ad service: plain). A BannerView keeps whether it
 // was loaded, shown, hidden or destroyed and prints each.
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace GoogleMobileAds.Api
@@ -18,8 +17,7 @@ namespace GoogleMobileAds.Api
 
 		public class Builder
 		{
-			readonly List<string> devices = new List<string>();
-			public Builder AddTestDevice(string deviceId) { devices.Add(deviceId); return this; }
+			public Builder AddTestDevice(string deviceId) { return this; }
 			public AdRequest Build() { return new AdRequest(); }
 		}
 	}
