@@ -424,6 +424,7 @@ public class FacebookWrapper : MonoBehaviour {
 			PlayerPrefs.Save ();
 
 			GetMyHighScore();
+			GetGameAchievements();
 			OnLoggedIn(callBack);
 		}
 	}

@@ -388,6 +388,7 @@ public class InGameGUI : MonoBehaviour {
         {
             adScript.Show();
             IA.instance.pause = true;
+            isPaused = true;
             Time.timeScale = 0;
             pnlPause.SetActive(true);
         }

@@ -52,9 +52,10 @@ public abstract class GameTest : IDisposable
 	}
 
 	/// <summary>From the menu into a running game, past the countdown; tutorials seen unless asked.</summary>
-	protected void Play(bool tutorials = false, Action beforeLaunch = null)
+	protected void Play(bool tutorials = false, Action beforeLaunch = null, Action onMenu = null)
 	{
 		Menu(() => { if (!tutorials) PlayerPrefs.SetInt("finishTutorial", 1); beforeLaunch?.Invoke(); });
+		onMenu?.Invoke();
 		Click("MenuGUI", "ButtonPlayClick");
 		Until(() => Host.loadedScene == "juego");
 		Wait(4);

@@ -26,10 +26,16 @@ public class LeavingAndSceneryJobs : GameTest
 		Assert.True(Active("pnlPause"));
 		Assert.True(IA.instance.pause);
 		Assert.True(GoogleMobileAds.Api.BannerView.current.shown);
+		Click("InGameGUI", "TogglePause");
+		Wait(0.1f);
+		Assert.False(Active("pnlPause"));
+		Assert.Equal("3", Text("lblCountDown"));
+		Wait(3.1f);
+		Do("pause");
 		Click("InGameGUI", "ButtonHomeClick");
+		Assert.Equal(1, Time.timeScale);
 		Wait(0.1f);
 		Assert.Equal("menu", Host.loadedScene);
-		Assert.Equal(1, Time.timeScale);
 	}
 
 	[Fact]
@@ -86,7 +92,8 @@ public class LeavingAndSceneryJobs : GameTest
 	[Fact]
 	public void AchievementsInPlay_AreGivenOnceAtTheirMarksWithThePopup()
 	{
-		Play(beforeLaunch: () => { PlayerPrefs.SetInt("FacebookLogin", 1); PlayerPrefs.SetInt("GasLeak", 49); });
+		Play(beforeLaunch: () => { PlayerPrefs.SetInt("Insomnia", 1); PlayerPrefs.SetInt("GasLeak", 49); },
+			onMenu: () => Click("MenuGUI", "ButtonConnectLeaderBoard", "buttonConnect"));
 		Assert.True(FB.IsLoggedIn);
 		Helmet();
 		Wait(1.05f);
