@@ -1,5 +1,6 @@
 // The host's start: registers the scene builders, loads "splash" and runs the player loop on
-// commands read from standard input, one a line, until the input ends or the game quits.
+// commands read from standard input, one a line, until the input ends or the game quits; the prefs
+// are written when the app closes, as the engine writes them.
 using System;
 using System.Linq;
 using System.Reflection;
@@ -22,6 +23,7 @@ public static class Program
 				try { Run(line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries)); }
 				catch (Exception ex) when (ex is IndexOutOfRangeException || ex is FormatException) { Console.WriteLine("Incomplete command " + line); }
 			}
+		PlayerPrefs.Save();
 	}
 
 	/// <summary>The scene object of that name, the active one first.</summary>

@@ -207,7 +207,9 @@ public static class Scenes
 		ia.sprtYellowWarning = Make("yellowWarning", active: false);
 		ia.sprtRedWarning = Make("redWarning", active: false);
 		ia.conveyorFront = Make("conveyorFront").Add<SkeletonAnimation>();
-		ia.conveyorBack = Make("conveyorBack").Add<SkeletonAnimation>();
+		// The back belt, up behind the play, carries the dead boxes back right.
+		ia.conveyorBack = Make("conveyorBack", x: -10, y: 1.5f).Add<SkeletonAnimation>();
+		ia.conveyorBack.gameObject.Add<BoxCollider2D>().size = new Vector2(42, 1);
 
 		GameObject ground = Make("piso", y: -5.5f, tag: "piso");
 		ground.Add<BoxCollider2D>().size = new Vector2(200, 1);
@@ -233,6 +235,7 @@ public static class Scenes
 		GameObject deadBox = Prefab("DeadBox");
 		deadBox.Add<Rigidbody2D>().isKinematic = true;
 		deadBox.Add<SpriteRenderer>();
+		deadBox.Add<BoxCollider2D>();
 		deadBox.Add<DeadBox>();
 		// The mincer takes what rides the belt into it and a dead hero still in the air; its lip on
 		// the belt is low and its mouth above a pig's height, so the crazy pig, which it does not
@@ -374,12 +377,13 @@ public static class Scenes
 		InGameGUI gui = guiObject.Add<InGameGUI>();
 		foreach (string panel in new[] { "pnlPause", "pnlGameOver", "pnlExit", "pnlBoxTutorial", "pnlBurpTutorial", "pnlJumpTutorial", "pnlDoubleJumpTutorial", "pnlButcherTutorial" })
 			typeof(InGameGUI).GetField(panel).SetValue(gui, Make(panel, guiObject, active: false));
-		foreach (string button in new[] { "btnBurp", "btnHelmet", "btnVideoHelmet", "psVideoFreeCoins" })
+		foreach (string button in new[] { "btnBurp", "btnHelmet", "psVideoFreeCoins" })
 			typeof(InGameGUI).GetField(button).SetValue(gui, Make(button, guiObject, active: false));
 		Particles(gui.psVideoFreeCoins);
 		foreach (string label in new[] { "lblFinalScore", "lblHighScore", "lblCoins" })
 			typeof(InGameGUI).GetField(label).SetValue(gui, Make(label, gui.pnlGameOver).Add<UILabel>());
 		gui.btnVideoCoins = Make("btnVideoCoins", gui.pnlGameOver, active: false);
+		gui.btnVideoHelmet = Make("btnVideoHelmet", gui.pnlGameOver, active: false);
 		gui.grdScoresGameOver = Make("grdScoresGameOver", gui.pnlGameOver).Add<UIGrid>();
 		gui.toggleSfx = Make("toggleSfx", gui.pnlPause).Add<UIToggle>();
 		gui.toggleMusic = Make("toggleMusic", gui.pnlPause).Add<UIToggle>();

@@ -56,7 +56,8 @@ namespace UnityEngine
 			return Host.pendingAsync;
 		}
 		public static void OpenURL(string url) { openedURL = url; Debug.Log("OpenURL " + url); }
-		public static void Quit() { Host.quit = true; Debug.Log("Application.Quit"); }
+		/// <summary>Like the engine, writes the prefs as the application quits.</summary>
+		public static void Quit() { Host.quit = true; PlayerPrefs.Save(); Debug.Log("Application.Quit"); }
 
 		public static string persistentDataPath
 		{

@@ -37,7 +37,7 @@ public abstract class GameTest : IDisposable
 	/// <summary>The app quits, which saves its prefs as the engine does, and starts again.</summary>
 	protected void Relaunch()
 	{
-		PlayerPrefs.Save();
+		Application.Quit();
 		Host.Reset();
 		Scenes.Register();
 		Launch();

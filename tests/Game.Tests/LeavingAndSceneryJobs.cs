@@ -73,20 +73,25 @@ public class LeavingAndSceneryJobs : GameTest
 	public void VideosInGame_FreeBonusWinsTheAlienAndFreeCoinsAfterGameOverPayTen()
 	{
 		Play(beforeLaunch: () => PlayerPrefs.SetInt("Wallet", 5));
+		Assert.False(Active("btnVideoHelmet"));
+		IA.instance.coinsWinned = 2;
+		Until(() => IA.instance.youLoose, 15);
+		Assert.Equal(7, ManagerPrefs.instance.myCoins);
+		Host.Frame();
 		Assert.True(Active("btnVideoHelmet"));
 		Click("InGameGUI", "ButtonFreeBonusClick");
 		Host.Frame();
 		Assert.Equal(1, ManagerPrefs.instance.startAlien);
 		Assert.False(Active("btnVideoHelmet"));
 		Assert.Contains(InGameGUI.instance.sndPositive, Sfx.played);
-		IA.instance.coinsWinned = 2;
-		Until(() => IA.instance.youLoose, 15);
-		Assert.Equal(7, ManagerPrefs.instance.myCoins);
 		Click("InGameGUI", "ButtonFreeCoinsClick");
 		Assert.Equal(17, ManagerPrefs.instance.myCoins);
 		Assert.Equal("Coins won: 12", Text("lblCoins"));
 		Assert.False(Active("btnVideoCoins"));
 		Assert.True(InGameGUI.instance.psVideoFreeCoins.GetComponent<ParticleSystem>().isPlaying);
+		Click("InGameGUI", "ButtonTryAgainClick");
+		Wait(0.1f);
+		Assert.True(Active("alienShip"));
 	}
 
 	[Fact]
@@ -121,11 +126,13 @@ public class LeavingAndSceneryJobs : GameTest
 	public void Scenery_DeadBoxesCycleShadowsFadeWithHeightAndParticlesTakeTheirLayer()
 	{
 		Play();
+		Helmet();
 		ClearBelt();
 		Transform box = PoolBoss.SpawnInPool(Find("Mincer").GetComponent<Mincer>().pfBox, new Vector3(-9, -3.49f, 0), Quaternion.identity);
-		Until(() => box.position.x > -20 && box.position.y < 4 && box.GetComponent<Rigidbody2D>().velocity.x > 0, 3);
-		Until(() => !box.gameObject.activeSelf, 10);
-		Assert.Equal(0, Live("DeadBox"));
+		Until(() => box.position.x > 0, 10);
+		Assert.Equal(2.5f, box.position.y, 1);
+		Until(() => !box.gameObject.activeSelf, 3);
+		Assert.DoesNotContain(box, PoolBoss.PoolItemInfoByName("DeadBox")._spawnedClones);
 
 		Renderer shadow = hero.transform.Find("shadow").GetComponent<Renderer>();
 		Assert.Equal(1, shadow.material.color.a, 2);

@@ -26,12 +26,17 @@ public class MenuJobs : GameTest
 	[Fact]
 	public void MenuEntry_CountsEntriesAsksToRateEveryThirdShowsWalletAndMutedToggles()
 	{
-		Menu(() => { PlayerPrefs.SetInt("playedTimes", 2); PlayerPrefs.SetInt("Wallet", 33); PlayerPrefs.SetInt("sfxMuted", 1); });
-		Assert.Equal(3, Pref("playedTimes"));
-		Assert.True(Active("PanelRate"));
+		Menu(() => { PlayerPrefs.SetInt("Wallet", 33); PlayerPrefs.SetInt("sfxMuted", 1); });
+		Assert.False(Active("PanelRate"));
 		Assert.Equal("33", Text("lblMyCoins"));
 		Assert.True(Find("checkSfx").GetComponent<UIToggle>().startsActive);
 		Assert.False(Find("checkMusic").GetComponent<UIToggle>().startsActive);
+		Relaunch();
+		Wait(2.5f);
+		Relaunch();
+		Wait(2.5f);
+		Assert.Equal(3, Pref("playedTimes"));
+		Assert.True(Active("PanelRate"));
 		Relaunch();
 		Wait(2.5f);
 		Assert.False(Active("PanelRate"));
