@@ -47,16 +47,20 @@ public class MenuJobs : GameTest
 	{
 		Menu(() => PlayerPrefs.SetInt("playedTimes", 2));
 		Click("MenuGUI", "ButtonRateLaterClick");
-		Assert.Equal(0, Pref("rated"));
-		Click("MenuGUI", "ButtonRateNoClick");
-		Assert.Equal(1, Pref("rated"));
-		Assert.Null(Application.openedURL);
-		Click("MenuGUI", "ButtonRateYesClick");
-		Assert.Equal("market://details?id=com.vellevio.bondiola", Application.openedURL);
 		PlayerPrefs.SetInt("playedTimes", 5);
 		Relaunch();
 		Wait(2.5f);
+		Assert.True(Active("PanelRate"));
+		Click("MenuGUI", "ButtonRateYesClick");
+		Assert.Equal("market://details?id=com.vellevio.bondiola", Application.openedURL);
+		PlayerPrefs.SetInt("playedTimes", 8);
+		Relaunch();
+		Wait(2.5f);
 		Assert.False(Active("PanelRate"));
+		PlayerPrefs.SetInt("rated", 0);
+		Click("MenuGUI", "ButtonRateNoClick");
+		Assert.Equal(1, Pref("rated"));
+		Assert.Null(Application.openedURL);
 	}
 
 	[Fact]

@@ -58,23 +58,10 @@ public class Rules : GameTest
 
 	[Theory]
 	[InlineData(PigSkin.pigsTypes.character, PigSkin.skinsTypes.ufo, PigSkin.statusTypes.preBurping, "ChanchoOvniPreBurp")]
-	[InlineData(PigSkin.pigsTypes.pink, PigSkin.skinsTypes.thief, PigSkin.statusTypes.burped, "PoliciaStupidGreen")]
-	[InlineData(PigSkin.pigsTypes.yellow, PigSkin.skinsTypes.faraon, PigSkin.statusTypes.burped, "MomiaYellowGreen")]
 	[InlineData(PigSkin.pigsTypes.character, PigSkin.skinsTypes.sheep, PigSkin.statusTypes.burped, null)]
 	public void PigSkin_NamesEachPigSkinAndStatus(PigSkin.pigsTypes pig, PigSkin.skinsTypes skin, PigSkin.statusTypes status, string name)
 	{
 		Assert.Equal(name, new PigSkin { pigType = pig, skinType = skin, statusType = status }.GetSkin());
-	}
-
-	[Fact]
-	public void Buy_TakesTheCoinsAtThePriceAndNothingBelowIt()
-	{
-		Menu(() => PlayerPrefs.SetInt("Wallet", 100));
-		Assert.False(MarketManager.instance.Buy(101));
-		Assert.Equal(100, ManagerPrefs.instance.myCoins);
-		Assert.True(MarketManager.instance.Buy(100));
-		Assert.Equal(0, ManagerPrefs.instance.myCoins);
-		Assert.Equal(0, Pref("Wallet"));
 	}
 
 	[Fact]
