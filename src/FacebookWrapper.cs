@@ -134,7 +134,7 @@ public class FacebookWrapper : MonoBehaviour {
 		RegisterAchievement (achievementName.ANewButcher, "https://www.studio.example/bondiola/ANewButcher.php", "747752125314935");
 		RegisterAchievement (achievementName.GasLeak, "https://www.studio.example/bondiola/GasLeak.php", "777038462373582");
 		RegisterAchievement (achievementName.Insomnia, "https://www.studio.example/bondiola/Insomnia.php", "806370679410854");
-		RegisterAchievement (achievementName.TooSlowForMe, "https://www.studio.example/bondiola/TooSlowForMe.png", "815553338494008");
+		RegisterAchievement (achievementName.TooSlowForMe, "https://www.studio.example/bondiola/TooSlowForMe.php", "815553338494008");
 		RegisterAchievement (achievementName.ThatsGottaHurt, "https://www.studio.example/bondiola/ThatsGottaHurt.php", "889066414459913");
 		RegisterAchievement (achievementName.KangarooPig, "https://www.studio.example/bondiola/KangarooPig.php", "912242825474507");
 		RegisterAchievement (achievementName.Headache, "https://www.studio.example/bondiola/Headache.php", "937813142926923");
@@ -368,12 +368,13 @@ public class FacebookWrapper : MonoBehaviour {
 	}
 
 	public void PublishScore(float amount){
-		// Only posts when the score beats myHighScore as loaded by GetMyHighScore. Zero or
-		// negative scores are never sent.
+		// Only posts when the score beats myHighScore, as loaded by GetMyHighScore or last posted.
+		// Zero or negative scores are never sent.
 		if(isLoggedIn && amount > 0 && amount > myHighScore){
 			Dictionary<string,string> dictionary = new Dictionary<string, string>();
 			dictionary["score"] = amount.ToString();
 			FB.API("/me/scores", HttpMethod.POST, (FBResult r)=>{
+				myHighScore = amount;
 				}, dictionary);
 		}
 	}

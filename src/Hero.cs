@@ -241,6 +241,10 @@ public class Hero : Character, IGroundable {
     heroAction.OnPress(ispre);
   }
 
+  void OnDestroy(){
+    heroAction.OnDisable();
+  }
+
   public void OnGround (){
     if(!heroStatus.isDead){
       heroStatus.isGrounded = true;

@@ -2,8 +2,8 @@ using UnityEngine;
 using CodeStage.AntiCheat.ObscuredTypes;
 
 /// <summary>
-/// Plain class, not a MonoBehaviour, so Unity never calls its OnDisable; the gesture handler added
-/// in the constructor stays subscribed unless OnDisable is called by hand.
+/// Plain class, not a MonoBehaviour, so Unity never calls its OnDisable; Hero calls it when it is
+/// destroyed, so the gesture handler added in the constructor does not outlive its hero.
 /// </summary>
 public class HeroAction
 {
@@ -240,7 +240,7 @@ public class HeroAction
 		skeletonAnimation.skeleton.SetSlotsToSetupPose();
 	}
 
-	void OnDisable()
+	public void OnDisable()
 	{
 		IT_Gesture.onChargingE -= OnCharging;
 	}

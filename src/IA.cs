@@ -968,7 +968,7 @@ public class IA : MonoBehaviour
             screenshotTexture.height = 200;
             screenshotTexture.depth = 24;
 
-            Texture2D screenShot2D = new Texture2D (Screen.width, Screen.height, TextureFormat.RGB24, false);
+            Texture2D screenShot2D = new Texture2D (screenshotTexture.width, screenshotTexture.height, TextureFormat.RGB24, false);
 
             foreach (Camera cam in Camera.allCameras)
             {
@@ -978,7 +978,7 @@ public class IA : MonoBehaviour
             }
 
             RenderTexture.active = screenshotTexture;
-            screenShot2D.ReadPixels (new Rect (0, 0, Screen.width / 2, Screen.height), -2, 0);
+            screenShot2D.ReadPixels (new Rect (0, 0, screenshotTexture.width, screenshotTexture.height), 0, 0);
             Camera.main.targetTexture = null;
             RenderTexture.active = null;
 
@@ -987,6 +987,7 @@ public class IA : MonoBehaviour
             yield return 0;
 
             byte[] bytes = screenShot2D.EncodeToPNG();
+            Destroy (screenShot2D);
 
             System.IO.File.WriteAllBytes (Application.persistentDataPath + "/bondiolaScreenshot.png", bytes);
         }

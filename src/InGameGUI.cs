@@ -91,6 +91,7 @@ public class InGameGUI : MonoBehaviour {
 				Time.timeScale = 0;
 				pnlPause.SetActive (isPaused);	
 			} else {
+				adScript.Hide();
 				IA.instance.pause = false;
 				Time.timeScale = 1;
 				pnlPause.SetActive (isPaused);
@@ -371,6 +372,7 @@ public class InGameGUI : MonoBehaviour {
 			// blood.
 			per = 1 - (per / 100);
 			if (Random.value > per) {
+				showingBlood = true;
 				sprtBlood.SetActive (true);
 				sprtBlood.GetComponent<UITweener> ().PlayForward ();
 			}
@@ -384,7 +386,7 @@ public class InGameGUI : MonoBehaviour {
     private void OnApplicationPause(bool pauseStatus)
     {
         // When the app goes to the background mid-run, it pauses the game and shows the banner.
-        if (!scriptIA.youLoose && !IA.instance.pause)
+        if (pauseStatus && !scriptIA.youLoose && !IA.instance.pause)
         {
             adScript.Show();
             IA.instance.pause = true;

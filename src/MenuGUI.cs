@@ -226,9 +226,8 @@ public class MenuGUI : MonoBehaviour {
 		androidProperties.LargeIcon = "notify_icon_big.png";
 		
 		notification.AlertBody = Localization.Get("NotifTimeGiftDesc");
-		// The notification fires after 20 minutes, which is earlier than the 30-minute gift
-		// interval.
-		notification.FireDate = DateTime.Now.AddMinutes(20);
+		// The notification fires when the 30-minute gift unlocks.
+		notification.FireDate = DateTime.Now.AddMinutes(30);
 		notification.iOSProperties = iOSProperties;
 		notification.AndroidProperties = androidProperties;
 		

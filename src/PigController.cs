@@ -108,7 +108,7 @@ public class PigController : IPigControllable
     footCollider.enabled = false;
     bodyCollider.enabled = false;
     isFalling = true;
-    _rigidbody2D.constraints = RigidbodyConstraints2D.FreezeRotation;
+    _rigidbody2D.constraints = RigidbodyConstraints2D.None;
     // Velocity is zeroed first so the knockback is the same no matter how the pig was moving.
     _rigidbody2D.velocity = new Vector2(0,0);
     _rigidbody2D.AddForce(new Vector2(200f,150f));

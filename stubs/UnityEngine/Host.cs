@@ -230,7 +230,7 @@ namespace UnityEngine
 			foreach (GameObject o in Tree(go))
 			{
 				o.destroyed = true;
-				foreach (Component c in o.components) c.destroyed = true;
+				foreach (Component c in o.components) { c.destroyed = true; if (c.awoken) Send(c, "OnDestroy", null); }
 				objects.Remove(o);
 			}
 			invokes.RemoveAll(i => i.owner.destroyed);

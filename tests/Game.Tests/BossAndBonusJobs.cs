@@ -133,6 +133,7 @@ public class BossAndBonusJobs : GameTest
 		Wait(0.05f);
 		string file = Path.Combine(Application.persistentDataPath, "bondiolaScreenshot.png");
 		Assert.Equal(new byte[] { 137, 80, 78, 71 }, File.ReadAllBytes(file).Take(4));
+		Assert.Equal(new byte[] { 0, 0, 1, 44, 0, 0, 0, 200 }, File.ReadAllBytes(file).Skip(16).Take(8));
 		Click("InGameGUI", "AndroidShare");
 		Assert.Equal("Look what happened in my run!|" + file, NPBinding.Sharing.shared.Single());
 	}

@@ -22,6 +22,8 @@ public class LeavingAndSceneryJobs : GameTest
 		Assert.Equal(0, Time.timeScale);
 		Wait(3.1f);
 		Assert.Equal(1, Time.timeScale);
+		Do("resume");
+		Assert.False(IA.instance.pause);
 		Do("pause");
 		Assert.True(Active("pnlPause"));
 		Assert.True(IA.instance.pause);

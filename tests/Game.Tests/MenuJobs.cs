@@ -70,7 +70,7 @@ public class MenuJobs : GameTest
 		DateTime started = DateTime.Parse(ManagerPrefs.instance.lastGiftTime);
 		Assert.InRange((DateTime.Now - started).TotalMinutes, 0, 1);
 		CrossPlatformNotification notification = NPBinding.NotificationService.scheduled.Single();
-		Assert.InRange((notification.FireDate - started).TotalMinutes, 19.9, 20.1);
+		Assert.InRange((notification.FireDate - started).TotalMinutes, 29.9, 30.1);
 		Assert.Equal("Come back for your coins", notification.AlertBody);
 		Assert.Equal("30\nMIN", Text("lblTimeLeft"));
 		Assert.False(Active("btnTimeGift"));

@@ -165,7 +165,8 @@ public class Rules : GameTest
 		fb.PublishScore(0);
 		Assert.DoesNotContain("POST /me/scores", FB.queries);
 		fb.PublishScore(51);
-		Assert.Contains("POST /me/scores", FB.queries);
+		fb.PublishScore(50.5f);
+		Assert.Single(FB.queries, "POST /me/scores");
 	}
 
 	[Fact]
@@ -183,6 +184,9 @@ public class Rules : GameTest
 		fb.GiveAchievement(FacebookWrapper.achievementName.TooSlowForMe);
 		fb.GiveAchievement(FacebookWrapper.achievementName.TooSlowForMe);
 		Assert.Single(FB.queries, "POST /me/achievements");
+		string won = null;
+		FB.API("/me/achievements", HttpMethod.GET, r => won = r.Text);
+		Assert.Contains("815553338494008", won);
 		Assert.Equal("Too Slow For Me", Find("WinAchievement").transform.Find("Sprite/Title").GetComponent<UILabel>().text);
 	}
 }
