@@ -265,10 +265,10 @@ public class FacebookWrapper : MonoBehaviour {
 	/// </summary>
 	private void AchievementCallback(FBResult result, achievementName name){
 		if(result != null){
-			myAchievements.Add(achievements[name][1].ToString());
+			myAchievements.Add(achievements[name][1]);
 
 			GameObject aux = GameObject.Find("WinAchievement");
-			aux.transform.FindChild("Sprite/Title").GetComponent<UILabel>().text = gameAchievements[achievements[name][1].ToString()][0];
+			aux.transform.FindChild("Sprite/Title").GetComponent<UILabel>().text = gameAchievements[achievements[name][1]][0];
 			UITweener[] tw = aux.GetComponents<UITweener>();
 			// Turning the popup off, rewinding both tweeners and turning it back on restarts the
 			// animation even while it is still playing. It needs at least two UITweener
@@ -505,7 +505,7 @@ public class FacebookWrapper : MonoBehaviour {
 					var aux =NGUITools.AddChild(parent, labelHighScore);
 					// The player's own row shows the localized "labelMe" text instead of their
 					// name.
-					if(scoreRow["id"].ToString() == FB.UserId.ToString()){
+					if(scoreRow["id"].ToString() == FB.UserId){
 						scoreRow["name"] = Localization.Get("labelMe");
 					}
 					// " "[0] is the space char, so only the first word of the name is shown, e.g.

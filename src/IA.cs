@@ -601,7 +601,7 @@ public class IA : MonoBehaviour
         for (int cantidad = 0; cantidad < 2; cantidad++)
         {
             // The two pigs sit at x=19 and x=19+distanciaBase.
-            Transform tp = (Transform)PoolBoss.SpawnInPool(pPinkPig, new Vector3(19 + cantidad * distanciaBase, -4.5f, 0f), Quaternion.identity);
+            Transform tp = PoolBoss.SpawnInPool(pPinkPig, new Vector3(19 + cantidad * distanciaBase, -4.5f, 0f), Quaternion.identity);
 
             GameObject chancho = tp.gameObject;
 
@@ -615,7 +615,7 @@ public class IA : MonoBehaviour
 
     public void SendSinglePig()
     {
-        Transform tp = (Transform)PoolBoss.SpawnInPool(pPinkPig, new Vector3(posicionUltimoChancho.x + this.distanciaBase, -4.5f, 0f), Quaternion.identity);
+        Transform tp = PoolBoss.SpawnInPool(pPinkPig, new Vector3(posicionUltimoChancho.x + this.distanciaBase, -4.5f, 0f), Quaternion.identity);
 
         GameObject Chancho = tp.gameObject;
 
@@ -629,7 +629,7 @@ public class IA : MonoBehaviour
     public void SendMeleeAndPig()
     {
         //cajita
-        Transform tp = (Transform)PoolBoss.SpawnInPool(pHelmetBox, new Vector3(posicionUltimoChancho.x + 10, -3.49f, 0f), Quaternion.identity);
+        Transform tp = PoolBoss.SpawnInPool(pHelmetBox, new Vector3(posicionUltimoChancho.x + 10, -3.49f, 0f), Quaternion.identity);
 
         MeleeBox scriptBox = tp.GetComponent<MeleeBox>();
 
@@ -638,7 +638,7 @@ public class IA : MonoBehaviour
         scriptBox.setVelocidad(-velocidadChancho);
 
         //chancho
-        Transform tp1 = (Transform)PoolBoss.SpawnInPool(pPinkPig, new Vector3(tp.transform.position.x + distanciaBase, -4.5f, 0f), Quaternion.identity);
+        Transform tp1 = PoolBoss.SpawnInPool(pPinkPig, new Vector3(tp.transform.position.x + distanciaBase, -4.5f, 0f), Quaternion.identity);
 
         GameObject Chancho = tp1.gameObject;
 
@@ -652,7 +652,7 @@ public class IA : MonoBehaviour
     public void SendJumpingPig()
     {
 
-        Transform tp = (Transform)PoolBoss.SpawnInPool(pYellowPig, new Vector3(posicionUltimoChancho.x + distanciaBase, -4.5f, 0f), Quaternion.identity);
+        Transform tp = PoolBoss.SpawnInPool(pYellowPig, new Vector3(posicionUltimoChancho.x + distanciaBase, -4.5f, 0f), Quaternion.identity);
 
         GameObject Chancho = tp.gameObject;
 
@@ -677,7 +677,7 @@ public class IA : MonoBehaviour
         }
 
         // The conveyor animation is scaled so speed 5 gives 0.49 and 12.5 gives 1.225.
-        conveyorFront.timeScale = velocidadChancho * (float) 0.49 / 5f;
+        conveyorFront.timeScale = velocidadChancho * 0.49f / 5f;
     }
 
     private void modificarProbabilidades() 

@@ -112,20 +112,20 @@ public class MarketManager : MonoBehaviour
 	public void CenterSkinsMarket  () {
 		// btnSkinActive must be set and sit under a UICenterOnChild, or this throws. The same
 		// holds for the melee and range versions.
-		UICenterOnChild centerOnChild = (UICenterOnChild)NGUITools.FindInParents<UICenterOnChild> (btnSkinActive);
+		UICenterOnChild centerOnChild = NGUITools.FindInParents<UICenterOnChild> (btnSkinActive);
 
 		centerOnChild.CenterOn (btnSkinActive.transform);
         
 	}
 
 	public void CenterMeleeMarket () {
-        UICenterOnChild centerOnChild = (UICenterOnChild)NGUITools.FindInParents<UICenterOnChild> (btnMeleeActive);
+        UICenterOnChild centerOnChild = NGUITools.FindInParents<UICenterOnChild> (btnMeleeActive);
 
 		centerOnChild.CenterOn (btnMeleeActive.transform);
 	}
 
 	public void CenterRangeMarket () {
-		UICenterOnChild centerOnChild = (UICenterOnChild)NGUITools.FindInParents<UICenterOnChild> (btnRangeActive);
+		UICenterOnChild centerOnChild = NGUITools.FindInParents<UICenterOnChild> (btnRangeActive);
 		centerOnChild.CenterOn (btnRangeActive.transform);
 	}
 
