@@ -80,8 +80,7 @@ public class AlienGun : MonoBehaviour {
 	public void GetEnemy(){
 		_rigibody2DlaserBeam.transform.parent = _transform;
 		shooting = false;
-		Pig[] allPigsObjects;
-		allPigsObjects = FindObjectsOfType<Pig>();
+		Pig[] allPigsObjects = FindObjectsOfType<Pig>();
 		// Expects at least one Pig in the scene.
 		target = allPigsObjects[Random.Range(0,allPigsObjects.Length)].transform;
 		_transformLaserBeam.localPosition = new Vector2(0,-1.17f);

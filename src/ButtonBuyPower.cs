@@ -3,16 +3,16 @@ using CodeStage.AntiCheat.ObscuredTypes;
 
 public class ButtonBuyPower : MonoBehaviour {
 
-	[HeaderAttribute("ButtonConfig")]
-	[RangeAttribute(0,1000)]
+	[Header("ButtonConfig")]
+	[Range(0,1000)]
 	public int cost;
 	public PowerUpsManager.MeleePower myMeleePower;
 
-	[HeaderAttribute("Labels")]
+	[Header("Labels")]
 	public UILabel lblMyCoins;
 	public UILabel lblPrice;
 
-	[HeaderAttribute("Sprites")]
+	[Header("Sprites")]
 	public GameObject sprtButtonBuy;
 	public GameObject sprtButtonEquip;
 	public GameObject sprtButtonActive;

@@ -357,11 +357,8 @@ public class FacebookWrapper : MonoBehaviour {
 		}				
 		else if(isLoggedIn)
 		{
-			string caption = myFeed.linkCaption;
-			string action_name = myFeed.actionName;
-			
-			FB.Feed(toId: string.Empty, link: myFeed.link, linkName: myFeed.linkName, linkCaption: caption, picture: myFeed.picture, 
-			        mediaSource: string.Empty, linkDescription: myFeed.linkDescription, actionName: action_name, 
+			FB.Feed(toId: string.Empty, link: myFeed.link, linkName: myFeed.linkName, linkCaption: myFeed.linkCaption, picture: myFeed.picture, 
+			        mediaSource: string.Empty, linkDescription: myFeed.linkDescription, actionName: myFeed.actionName, 
 			        actionLink: myFeed.actionLink, reference: string.Empty, properties: null, 
 			        callback: null);
 		}
