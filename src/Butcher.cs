@@ -314,12 +314,12 @@ public class Butcher : MonoBehaviour
   }
 
 	/// <summary>
-	/// Idle the specified state, trackIndex and s.
+	/// Idle the specified state, trackIndex and loopCount.
 	/// </summary>
 	/// <param name="state">State.</param>
 	/// <param name="trackIndex">Track index.</param>
-	/// <param name="s">S.</param>
-  public void Idle(Spine.AnimationState state, int trackIndex, int s){
+	/// <param name="loopCount">Loop count.</param>
+  public void Idle(Spine.AnimationState state, int trackIndex, int loopCount){
     // Shared completion handler; it also hides the hit particles turned on by Hit.
     psHit.SetActive(false);
     skeletonAnimation.state.SetAnimation(0,"Idle",true);

@@ -236,9 +236,9 @@ public class Hero : Character, IGroundable {
   /// <summary>
   /// Ons the press.
   /// </summary>
-  /// <param name="ispre">If set to <c>true</c> ispre.</param>
-  public void OnPress( bool ispre){
-    heroAction.OnPress(ispre);
+  /// <param name="isPressed">If set to <c>true</c> is pressed.</param>
+  public void OnPress( bool isPressed){
+    heroAction.OnPress(isPressed);
   }
 
   void OnDestroy(){

@@ -32,14 +32,14 @@ public class HeroAction
 	/// Subscribes OnCharging to the global charging event on construction; each new instance adds
 	/// another subscription.
 	/// </summary>
-	public HeroAction(GameObject yellowWarning, GameObject redWarning, GameObject fireWall, GameObject burpWall, ParticleSystem fartLauncher, ParticleSystem burpLauncher, ParticleSystem fireLaucher, AudioClip sndFart, AudioClip sndDie, PigSkin skinManager, SkeletonAnimation skel, HeroStatus heroStatus)
+	public HeroAction(GameObject yellowWarning, GameObject redWarning, GameObject fireWall, GameObject burpWall, ParticleSystem fartLauncher, ParticleSystem burpLauncher, ParticleSystem fireLauncher, AudioClip sndFart, AudioClip sndDie, PigSkin skinManager, SkeletonAnimation skel, HeroStatus heroStatus)
 	{
 		skeletonAnimation = skel;
 		this.skinManager = skinManager;
 		this.heroStatus = heroStatus;
 		psFartLauncher = fartLauncher;
 		psBurpLauncher = burpLauncher;
-		psFireLauncher = fireLaucher;
+		psFireLauncher = fireLauncher;
 		
 		IT_Gesture.onChargingE += OnCharging;
 		
@@ -245,9 +245,9 @@ public class HeroAction
 		IT_Gesture.onChargingE -= OnCharging;
 	}
 
-	public void OnPress(bool ispre)
+	public void OnPress(bool isPressed)
 	{
-		if(ispre)
+		if(isPressed)
 		{
 			this.nguiPass = true;
 		}else{
