@@ -491,7 +491,7 @@ public class IA : MonoBehaviour
         case 4:
             distanciaBase = 12 + (0.1f*velocidadChancho);
             SendPigs();
-            SenRange();
+            SendRange();
             break;
         }
 
@@ -581,7 +581,7 @@ public class IA : MonoBehaviour
         scriptBox.setVelocidad(-velocidadChancho);
     }
 
-    public void SenRange() 
+    public void SendRange() 
     {
         Transform myRangeBox = PoolBoss.SpawnInPool(
                                 pBurpBox, 
